@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace ValriFen.Models;
+
+public class Scenario
+{
+	private string name = c.ew.auk();
+
+	private List<ScenarioAction> actions = new List<ScenarioAction>();
+
+	public string Name
+	{
+		get
+		{
+			return name;
+		}
+		set
+		{
+			name = value;
+		}
+	}
+
+	public List<ScenarioAction> Actions
+	{
+		get
+		{
+			return actions;
+		}
+		set
+		{
+			actions = value;
+		}
+	}
+}
