@@ -8,6 +8,7 @@ public partial class LicenseWindow : Window
     private readonly Dictionary<string, System.Windows.Controls.Button> _planButtons;
     private string _selectedPlan = Locales.L.PlanMonthly;
     private string? _paymentUrl;
+    private System.Windows.Threading.DispatcherTimer? _pollTimer;
 
     public LicenseWindow()
     {

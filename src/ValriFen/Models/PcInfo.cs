@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
+using c = ch768895128styling_xpath.cc.ds;
 
 namespace ValriFen.Models;
 

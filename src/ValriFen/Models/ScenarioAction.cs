@@ -1,3 +1,5 @@
+using c = ch768895128styling_xpath.cc.ds;
+
 namespace ValriFen.Models;
 
 public class ScenarioAction

@@ -1,4 +1,5 @@
 using System;
+using c = ch768895128styling_xpath.cc.ds;
 
 namespace ValriFen.Models;
 

@@ -10,8 +10,8 @@ namespace ValriFen
         private readonly List<PcInfo> _selectedPcs;
         private readonly List<PcInfo> _allPcs;
         private readonly Action<string> _log;
-        private readonly ObservableCollection<BlockEntry> _entries =
-            new ObservableCollection<BlockEntry>();
+        private readonly ObservableCollection<global::ValriFen.BlockEntry> _entries =
+            new ObservableCollection<global::ValriFen.BlockEntry>();
         private bool _loading;
 
         public BlockManagerWindow(
@@ -48,7 +48,7 @@ namespace ValriFen
             _loading = true;
             SetStatus("Engelli siteler yükleniyor...");
 
-            var all = new List<BlockEntry>();
+            var all = new List<global::ValriFen.BlockEntry>();
 
             var tasks = _selectedPcs.Select(async pc =>
             {
@@ -60,7 +60,7 @@ namespace ValriFen
                         var meta = SiteBlockStore.GetBlocksFor(pc.IP)
                             .Where(b => string.Equals(b.Domain, d, StringComparison.OrdinalIgnoreCase))
                             .FirstOrDefault();
-                        all.Add(new BlockEntry
+                        all.Add(new global::ValriFen.BlockEntry
                         {
                             Label = pc.Label,
                             IP = pc.IP,
@@ -79,7 +79,7 @@ namespace ValriFen
                                 StringComparison.OrdinalIgnoreCase));
                         if (!alreadyFromHosts)
                         {
-                            all.Add(new BlockEntry
+                            all.Add(new global::ValriFen.BlockEntry
                             {
                                 Label = pc.Label,
                                 IP = pc.IP,

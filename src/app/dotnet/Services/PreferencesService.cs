@@ -9,7 +9,7 @@ namespace ValriFen.Services;
 /// (contains no sensitive data).</summary>
 public static class PreferencesService
 {
-    private static readonly string Dir = Path.Combine(
+    internal static readonly string Dir = Path.Combine(
         Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), c.ew.atl());
 
     public static bool LoadDarkTheme()
