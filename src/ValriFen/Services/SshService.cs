@@ -35,13 +35,14 @@ public static class SshService
 
     private static bool IsKnownOrNew(string ip, string key)
     {
+        var entry = $"{ip} {key}";
         lock (_lock)
         {
             var known = File.Exists(KnownHostsPath) ? File.ReadAllLines(KnownHostsPath) : [];
             var recorded = known.Where(l => l.StartsWith(ip + " ")).ToList();
-            if (recorded.Count > 0) return recorded.Contains($"{ip} {key}");
+            if (recorded.Count > 0) return recorded.Contains(entry);
             Directory.CreateDirectory(PreferencesService.Dir);
-            File.AppendAllLines(KnownHostsPath, [$"{ip} {key}"]);
+            File.AppendAllLines(KnownHostsPath, [entry]);
             return true;
         }
     }
