@@ -50,28 +50,27 @@ public class ScenarioAction
     {
         get
         {
-            string b = Kind;
-            if (b == c.ew.bcr())
+            if (Kind == c.ew.bcr())
             {
                 return c.ew.bpd() + Param;
             }
-            if (b == c.ew.bct())
+            if (Kind == c.ew.bct())
             {
                 return c.ew.bpe() + Param;
             }
-            if (b == c.ew.bcv())
+            if (Kind == c.ew.bcv())
             {
                 return c.ew.bpf() + Param;
             }
-            if (b == c.ew.bcx())
+            if (Kind == c.ew.bcx())
             {
                 return c.ew.bpg() + Param;
             }
-            if (b == c.ew.bcz())
+            if (Kind == c.ew.bcz())
             {
                 return $"{c.ew.bph()}{Num}{c.ew.bpi()}";
             }
-            if (b == c.ew.bdb())
+            if (Kind == c.ew.bdb())
             {
                 return c.ew.bpj() + Param;
             }
