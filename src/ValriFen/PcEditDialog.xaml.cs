@@ -21,12 +21,12 @@ public partial class PcEditDialog : Window
         if (existing != null)
         {
             Title = $"Editar PC — {existing.Label}";
-            lblL.Text  = existing.Label;
+            lblLabel.Text  = existing.Label;
             lblIp.Text = existing.IP;
-            lblU.Text  = existing.User;
-            lblP.Text  = existing.Password;
-            lblAU.Text = existing.AdminUser;
-            lblAP.Text = existing.AdminPassword;
+            lblUser.Text  = existing.User;
+            lblPassword.Text  = existing.Password;
+            lblAdminUser.Text = existing.AdminUser;
+            lblAdminPassword.Text = existing.AdminPassword;
             lblSubnet.Text  = existing.Subnet;
             lblGateway.Text = existing.Gateway;
             lblDns.Text     = existing.Dns;
@@ -34,25 +34,25 @@ public partial class PcEditDialog : Window
         else
         {
             Title = "Añadir PC";
-            lblU.Text = "user";
+            lblUser.Text = "user";
         }
     }
 
     private void Accept_Click(object s, RoutedEventArgs e)
     {
-        if (string.IsNullOrWhiteSpace(lblL.Text))
+        if (string.IsNullOrWhiteSpace(lblLabel.Text))
         { MessageBox.Show("Introduce un nombre de PC.", "ELMERA Panel", MessageBoxButton.OK, MessageBoxImage.Warning); return; }
         if (string.IsNullOrWhiteSpace(lblIp.Text))
         { MessageBox.Show("Introduce la IP del PC.", "ELMERA Panel", MessageBoxButton.OK, MessageBoxImage.Warning); return; }
-        if (string.IsNullOrWhiteSpace(lblU.Text))
+        if (string.IsNullOrWhiteSpace(lblUser.Text))
         { MessageBox.Show("Introduce un usuario.", "ELMERA Panel", MessageBoxButton.OK, MessageBoxImage.Warning); return; }
 
-        ResultLabel = lblL.Text.Trim();
+        ResultLabel = lblLabel.Text.Trim();
         ResultIp    = lblIp.Text.Trim();
-        ResultUser  = lblU.Text.Trim();
-        ResultPassword = lblP.Text.Trim();
-        ResultAdminUser     = lblAU.Text.Trim();
-        ResultAdminPassword = lblAP.Text.Trim();
+        ResultUser  = lblUser.Text.Trim();
+        ResultPassword = lblPassword.Text.Trim();
+        ResultAdminUser     = lblAdminUser.Text.Trim();
+        ResultAdminPassword = lblAdminPassword.Text.Trim();
         if (string.IsNullOrEmpty(ResultAdminUser)) { ResultAdminUser = ResultUser; ResultAdminPassword = ResultPassword; }
         ResultSubnet  = lblSubnet.Text.Trim();
         ResultGateway = lblGateway.Text.Trim();
