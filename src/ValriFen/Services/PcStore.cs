@@ -31,7 +31,7 @@ public static class PcStore
     /// <summary>True if the data file exists.</summary>
     public static bool Exists() => File.Exists(FilePath);
 
-    /// <summary>Load passes from the data file. Returns an empty list if the file does not exist.</summary>
+    /// <summary>Load the PCs from the data file. Returns an empty list if the file does not exist.</summary>
     public static List<PcInfo> Load(string password)
     {
         if (!File.Exists(FilePath))
@@ -54,7 +54,7 @@ public static class PcStore
         return list;
     }
 
-    /// <summary>Save passes to the data file with the specified password.</summary>
+    /// <summary>Save the PCs to the data file with the specified password.</summary>
     public static void Save(List<PcInfo> pcs, string password)
     {
         var dtoList = pcs.Select(p => new PcInfoDto
@@ -81,10 +81,10 @@ public static class PcStore
     }
 
     /// <summary>
-    /// Import PCs from an external file (USB) into the passes list.
+    /// Import PCs from an external file (USB) into the PC list.
     /// Each line is one encrypted PC, identified by its IP; in the event of an IP conflict,
     /// the existing entry keeps its place but its service and admin credentials are updated.
-    /// Returns the passes added by the import and the number of existing passes updated.
+    /// Returns the PCs added by the import and the number of existing PCs updated.
     /// </summary>
     public static (List<PcInfo> Imported, int Skipped) ImportFromUsb(
         string usbDataPath, string password, List<PcInfo> existing)
@@ -116,7 +116,7 @@ public static class PcStore
                 var conflict = existing.FirstOrDefault(p => p.IP == pc.IP);
                 if (conflict != null)
                 {
-                    // If a pass exists for this IP, we update the service AND admin credentials
+                    // If a PC exists for this IP, we update the service AND admin credentials
                     conflict.User = pc.User;
                     conflict.Password = pc.Password;
                     conflict.AdminUser = pc.AdminUser;
@@ -258,8 +258,8 @@ public static class PcStore
         };
     }
 
-    /// <summary>Transmits passes to SshService so that each SSH/file session
-    /// opens with the passer's own identifiers.</summary>
+    /// <summary>Transmits the PC's passwords to SshService so that each SSH/file session
+    /// opens with the PC's own credentials.</summary>
     private static void RegisterPasswords(PcInfo pc)
     {
         if (!string.IsNullOrEmpty(pc.User))
